@@ -42,16 +42,16 @@ public class MenuManager : MonoBehaviour
 	/// <summary>
 	/// 0 marks success, 1 failure; any other value leaves the lights as they are.
 	/// </summary>
-	void SetLights(int sccss)
+	void SetLights(int outcome)
 	{
-		if (sccss == 0)
+		if (outcome == 0)
 		{
 			foreach (MeshRenderer light in socialLights)
 			{
 				light.material = correctMat;
 			}
 		}
-		else if (sccss == 1)
+		else if (outcome == 1)
 		{
 			foreach (MeshRenderer light in socialLights)
 			{
