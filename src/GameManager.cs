@@ -155,15 +155,15 @@ public class GameManager : MonoBehaviour
 		yield break;
 	}
 
-	void ValidateNode(int indx)
+	void ValidateNode(int index)
 	{
-		if (nodesAdded[indx].name == nodesSelected[indx].name)
+		if (nodesAdded[index].name == nodesSelected[index].name)
 		{
-			nodeLights[indx].GetComponent<MeshRenderer>().material = correctMat;
+			nodeLights[index].GetComponent<MeshRenderer>().material = correctMat;
 		}
-		else if (nodesAdded[indx].name != nodesSelected[indx].name)
+		else if (nodesAdded[index].name != nodesSelected[index].name)
 		{
-			nodeLights[indx].GetComponent<MeshRenderer>().material = incorrectMat;
+			nodeLights[index].GetComponent<MeshRenderer>().material = incorrectMat;
 			nodeFails++;
 		}
 
