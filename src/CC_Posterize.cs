@@ -11,7 +11,7 @@ public class CC_Posterize : CC_Base
 
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
-        material.SetFloat("_Levels", (float)levels);
+        material.SetFloat("_Levels", levels);
         Graphics.Blit(source, destination, material);
     }
 }
