@@ -125,7 +125,6 @@ public class GameManager : MonoBehaviour
 			newNode.tag = "Untagged";
 
 			nodesAdded.Add(newNode);//Adds it to a sequence instance list
-			newNode = null;
 		}
 
 		// Input reopens only once the new row exists.
