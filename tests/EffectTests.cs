@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Job 14: the colour effects on a camera that the engine stand-in renders each frame.</summary>
+/// <summary>The colour effects on a camera that the engine stand-in renders each frame.</summary>
 public class EffectTests
 {
     readonly GameObject camera = new GameObject("Main Camera");

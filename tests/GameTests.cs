@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-// Jobs 1 to 13: the host's scenes, loaded through Application.LoadLevel and stepped frame by frame.
+// The game: the host's scenes, loaded through Application.LoadLevel and stepped frame by frame.
 public class GameTests
 {
     public GameTests()
